@@ -127,6 +127,7 @@ namespace GeoClipmapping
             farplane = DEF_FARPLANE;
             position = DEF_POSITION;
             upVector = DEF_UPVECTOR;
+            right = DEF_RIGHTVEC;
             target = DEF_TARGET;
             // The frustum is built once here from view and projection as they stand before the
             // first Refresh, which may still be default matrices; Refresh then overwrites its

@@ -163,7 +163,7 @@ namespace GeoClipmapping.Components
                 highestFPS = currentFPS;
             }
             // lowest FPS
-            else if (currentFPS < lowestFPS)
+            else if (currentFPS < lowestFPS && lastFrameTime != 0)
             {
                 lowestFPS = currentFPS;
             }
