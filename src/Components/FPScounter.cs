@@ -197,8 +197,8 @@ namespace GeoClipmapping.Components
             bestFrameTime = 999;
             worstFrameTime = 0;
             // ResetTime
-            resetTimeMS += gameTime.TotalGameTime.TotalMilliseconds-resetTimeMS;
-            resetTimeS += gameTime.TotalGameTime.TotalSeconds - resetTimeS;
+            resetTimeMS += lastframeTotalTime.TotalMilliseconds-resetTimeMS;
+            resetTimeS += lastframeTotalTime.TotalSeconds - resetTimeS;
         }
         //--------------------------------------------------------------------------------------------------
         public override string ToString()

@@ -85,8 +85,8 @@ namespace GeoClipmapping.Components
             else if (newPad.IsButtonDown(Buttons.LeftTrigger))
             {
                 // Trigger pressure (0 to 1) scales the boost, so a half-pressed trigger gives 1.5
-                // times speed rather than 3.
-                gamemovespeed *= newPad.Triggers.Left * 3f;
+                // times speed rather than 3; a light press never drops below normal speed.
+                gamemovespeed *= MathHelper.Max(1f, newPad.Triggers.Left * 3f);
             }
             #endregion
             #region Pos/Target nach vorn & hinten Bewegen
@@ -129,8 +129,8 @@ namespace GeoClipmapping.Components
             if (newKeys.IsKeyDown(Keys.Up) || newPad.IsButtonDown(Buttons.DPadUp))
             {
                 Vector3 fwd = camera.Forward;
-                // Flattening onto the XZ plane moves level with the ground; looking straight up or
-                // down leaves a zero vector, and normalizing it yields NaN.
+                // Flattening onto the XZ plane moves level with the ground; the pitch clamp below
+                // keeps the view off straight up or down, so the flattened vector never vanishes.
                 fwd.Y = 0;
                 fwd.Normalize();
                 camera.Position += fwd * gamemovespeed;
@@ -154,11 +154,10 @@ namespace GeoClipmapping.Components
                 deltaMouse = new Vector2(oldMouse.X - newMouse.X, oldMouse.Y - newMouse.Y);
                 deltaMouse *= gamerotationspeed;
             }
-            // The stick value from the previous frame overrides the mouse delta whenever it is
-            // non-zero.
-            if (oldPad.ThumbSticks.Right != Vector2.Zero)
+            // The stick value of this frame overrides the mouse delta whenever it is non-zero.
+            if (newPad.ThumbSticks.Right != Vector2.Zero)
             {
-                deltaMouse = -oldPad.ThumbSticks.Right;
+                deltaMouse = -newPad.ThumbSticks.Right;
                 deltaMouse *= gamerotationspeed;
             }
             #endregion
@@ -171,9 +170,10 @@ namespace GeoClipmapping.Components
             if (deltaMouse.Y != 0)
             {
                 pitch += deltaMouse.Y;
-                // Pitch is kept in degrees here and converted to radians below, so the ±90 clamp
-                // stops the view from flipping over the top.
-                pitch = MathHelper.Clamp(pitch, -90, 90);
+                // Pitch is kept in degrees here and converted to radians below, so the ±89 clamp
+                // stops the view from flipping over the top and keeps a level direction for the
+                // arrow keys.
+                pitch = MathHelper.Clamp(pitch, -89, 89);
             }
             #endregion
             // Kamera aktualisieren
