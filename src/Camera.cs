@@ -164,7 +164,7 @@ namespace GeoClipmapping
         /// <param name="yaw">Radiant um die Hochachse (x)</param>
         /// <param name="pitch">Radiant um die Breitenachse (y)</param>
         /// <param name="roll">Radiant um die Tiefenachse (z)</param>
-        public void SetRotationAroudPosition(float yaw, float pitch, float roll)
+        public void SetRotationAroundPosition(float yaw, float pitch, float roll)
         {
             // Neue Rotationsmatrize anlegen & aktuelle Achsen drehen
             Matrix rotation = Matrix.CreateFromYawPitchRoll(yaw, pitch, roll);

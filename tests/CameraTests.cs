@@ -54,7 +54,7 @@ namespace GeoClipmapping.Tests
             Camera camera = new Camera();
             Assert.Equal(Vector3.Right, camera.Right);
 
-            camera.SetRotationAroudPosition(MathHelper.PiOver2, 0, 0);
+            camera.SetRotationAroundPosition(MathHelper.PiOver2, 0, 0);
             TestGame.AssertNear(new Vector3(0, 0, 10), camera.Position);
             TestGame.AssertNear(new Vector3(-10, 0, 10), camera.Target);
             TestGame.AssertNear(Vector3.Forward, camera.Right);

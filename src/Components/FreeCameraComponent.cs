@@ -177,7 +177,7 @@ namespace GeoClipmapping.Components
             }
             #endregion
             // Kamera aktualisieren
-            camera.SetRotationAroudPosition(MathHelper.ToRadians(yaw), MathHelper.ToRadians(pitch), 0);
+            camera.SetRotationAroundPosition(MathHelper.ToRadians(yaw), MathHelper.ToRadians(pitch), 0);
             camera.Refresh();
             // next....
             base.Update(gameTime);
