@@ -49,8 +49,8 @@ namespace GeoClipmapping.Components
         public FreeCameraComponent(Game game) : base(game)
         {
             camera = new Camera();
-            yaw = MathHelper.ToRadians(0);
-            pitch = MathHelper.ToRadians(0);
+            yaw = 0;
+            pitch = 0;
             newMouse = new MouseState();
             oldMouse = newMouse;
             newKeys = new KeyboardState();
